@@ -4,6 +4,7 @@ using KWCore.UI;
 using KWCore.Utils;
 using KWMarket.Events;
 using UnityEngine;
+using Application = UnityEngine.Application;
 
 public class NoAdsButton : BaseBehaviour
 {

@@ -925,6 +925,7 @@ public class PlayerCharacter : MonoBehaviour
             m_body.velocity = new Vector3(0f, 0f, DEATH_CHEST_BACKWARDS_FORCE);
             DistanceMarker marker = MonoSingleton<DistanceManager>.Instance.GetDistanceMarker();
             marker.StopMarkerFollowing();
+            StartCoroutine(ChestOpenDelay());
         }
 
         if (collision.gameObject.tag == "Floor")

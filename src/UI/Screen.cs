@@ -1,6 +1,7 @@
 using KWCore.Utils;
 using KWCore.UI;
 using UnityEngine;
+using ScreenID = GameScreenManager.ScreenID;
 
 namespace UI
 {

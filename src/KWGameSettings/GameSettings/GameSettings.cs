@@ -691,6 +691,11 @@ namespace KWGameSettings.GameSettings
                 AddMapping<int        >("ratingReviewThreshold", () => ratingReviewThreshold);
                 AddMapping<int        >("showAfterXGames", () => showAfterXGames);
             }
+
+            public bool GetRatingEnabled()
+            {
+                return Application.platform == RuntimePlatform.IPhonePlayer ? iosEnabled : androidEnabled;
+            }
         }
 
         [Serializable]

@@ -7,6 +7,7 @@ using KWGameSettings.GameSettings;
 using KWMarket.Market;
 using KWServer.Requests;
 using UnityEngine;
+using Application = UnityEngine.Application;
 using UnityEngine.UI;
 
 #endregion // USING_DIRECTIVES

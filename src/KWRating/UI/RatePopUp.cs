@@ -7,6 +7,7 @@ using KWGameSettings.GameSettings;
 using System.Collections;
 using UI;
 using UnityEngine;
+using Application = UnityEngine.Application;
 using UnityEngine.UI;
 
 #endregion // USING_DIRECTIVES
