@@ -1,0 +1,9 @@
+using System;
+
+namespace KWServer.Requests
+{
+    [Serializable]
+    public class Player : ServerObjectDocument
+    {
+    }
+}
