@@ -3,7 +3,10 @@ namespace UnityEngine.UI
 {
     public class Text : MonoBehaviour
     {
-        public string text { get; set; }
+        private string m_text = "";
+
+        // As the engine's: null is kept as ""
+        public string text { get => m_text; set => m_text = value ?? ""; }
     }
 
     public class Image : MonoBehaviour
