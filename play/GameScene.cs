@@ -150,9 +150,9 @@ public static class GameScene
             Add<StartScreen>(start, ("m_screenID", ScreenID.START_SCREEN)),
             Add<GameScreen>(game, ("m_screenID", ScreenID.GAME_SCREEN),
                 ("m_fuelGauge", Add<Image>(gauge)), ("m_fuelGaugeParentObj", gauge),
-                ("m_outOfFuel", Label(game, "OutOfFuel", "Out of fuel").gameObject),
+                ("m_outOfFuel", Label(gauge, "OutOfFuel", "Out of fuel").gameObject),
                 ("m_vipFuelGauge", Add<Image>(vipGauge)), ("m_vipFuelGaugeParentObj", vipGauge),
-                ("m_vipOutOfFuel", Label(game, "VipOutOfFuel", "Out of fuel").gameObject)),
+                ("m_vipOutOfFuel", Label(vipGauge, "VipOutOfFuel", "Out of fuel").gameObject)),
             Add<GameOverScreen>(gameOver, ("m_screenID", ScreenID.GAME_OVER_SCREEN), ("m_earnings", Label(gameOver, "Earnings", ""))),
             Add<LevelCompleteScreen>(Prefab(null, Make("LevelCompleteScreen")), ("m_screenID", ScreenID.LEVEL_COMPLETE_SCREEN)),
         }));
@@ -187,6 +187,9 @@ public static class GameScene
         {
             stars[i] = Animated("Star" + (i + 1), rate).GetComponent<Animator>();
         }
+        // Shown only while the store opens
+        GameObject lockInputLayer = Make("LockInputLayer", rate);
+        lockInputLayer.SetActive(false);
         Add<RatePopUp>(rate,
             ("m_stars", stars),
             ("m_title", Label(rate, "Title", "")),
@@ -194,7 +197,7 @@ public static class GameScene
             ("m_buttonText", Label(rate, "ButtonText", "")),
             ("m_button", Add<Button>(Make("Button", rate))),
             ("m_closeButton", Add<Button>(Make("CloseButton", rate))),
-            ("m_lockInputLayer", Make("LockInputLayer", rate)));
+            ("m_lockInputLayer", lockInputLayer));
         Add<RatingInterface>(Make("RatingInterface", world), ("m_prefabRatingPopUp", Prefab(null, rate)));
 
         GameObject rating = Prefab(RATING_POPUP_PATH, Make("RatingPopUp"));

@@ -2,7 +2,7 @@ using KWCore.UI;
 using UnityEngine;
 
 /// <summary>
-/// Shown on return to the app mid-run; a tap closes it.
+/// Shown on return to the app mid-run; time stops until a tap closes it.
 /// </summary>
 public class PausePopUp : PopUpBase
 {
@@ -14,10 +14,17 @@ public class PausePopUp : PopUpBase
         return FindObjectOfType<PausePopUp>();
     }
 
+    protected override void Awake()
+    {
+        base.Awake();
+        Time.timeScale = 0f;
+    }
+
     private void Update()
     {
         if (Input.GetMouseButtonDown(0))
         {
+            Time.timeScale = 1f;
             Close();
         }
     }
