@@ -163,12 +163,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
 
         public static int GetInt(string key, int defaultValue) => s_values.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
-        public static int GetInt(string key) => GetInt(key, 0);
         public static void SetInt(string key, int value) => s_values[key] = value;
         public static string GetString(string key, string defaultValue) => s_values.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static void SetString(string key, string value) => s_values[key] = value;
-        public static bool HasKey(string key) => s_values.ContainsKey(key);
         public static void DeleteAll() => s_values.Clear();
     }
 }
