@@ -25,15 +25,11 @@ public class PauseAndBackTests : SceneTest
         Assert.True(Player.transform.position.z > position.z + 5f);
     }
 
-    [Theory]
-    [InlineData("back", false)]
-    [InlineData("press GameScreen.OnBlackClicked", true)]
-    public void BackKeyAndBackdropPopTheTopScreen(string command, bool midRun)
+    [Fact]
+    public void BackKeyAndBackdropLeaveTheLastScreenAsItIs()
     {
-        if (midRun)
-        {
-            StartRun();
-        }
-        Assert.StartsWith("screen: none", Play(command));
+        Assert.StartsWith("screen: StartScreen", Play("back"));
+        StartRun();
+        Assert.StartsWith("screen: GameScreen", Play("press GameScreen.OnBlackClicked"));
     }
 }

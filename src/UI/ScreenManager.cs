@@ -36,15 +36,10 @@ namespace UI
 
         public void PopScreen()
         {
-            m_stack.Pop();
-            if (m_stack.Count > 0)
+            if (m_stack.Count > 1)
             {
+                m_stack.Pop();
                 Show(m_stack.Peek());
-            }
-            else
-            {
-                Destroy(m_current.gameObject);
-                m_current = null;
             }
         }
 
