@@ -152,7 +152,8 @@ public static class GameScene
                 ("m_fuelGauge", Add<Image>(gauge)), ("m_fuelGaugeParentObj", gauge),
                 ("m_outOfFuel", Label(gauge, "OutOfFuel", "Out of fuel").gameObject),
                 ("m_vipFuelGauge", Add<Image>(vipGauge)), ("m_vipFuelGaugeParentObj", vipGauge),
-                ("m_vipOutOfFuel", Label(vipGauge, "VipOutOfFuel", "Out of fuel").gameObject)),
+                ("m_vipOutOfFuel", Label(vipGauge, "VipOutOfFuel", "Out of fuel").gameObject),
+                ("m_ftue", Label(game, "Tutorial", "Tutorial", false).gameObject)),
             Add<GameOverScreen>(gameOver, ("m_screenID", ScreenID.GAME_OVER_SCREEN), ("m_earnings", Label(gameOver, "Earnings", ""))),
             Add<LevelCompleteScreen>(Prefab(null, Make("LevelCompleteScreen")), ("m_screenID", ScreenID.LEVEL_COMPLETE_SCREEN)),
         }));

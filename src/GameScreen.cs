@@ -35,7 +35,7 @@ public class GameScreen : UI.Screen
         m_playerStartingFuel = m_playerCharacter.GetCurrentFuel();
 
 		bool completedFtue = Umbrella.Instance.Core.GetBool("COMPLETED_FTUE", false);
-        if (m_ftue && completedFtue)
+        if (m_ftue && !completedFtue)
         {
             m_ftue.SetActive(true);
         }

@@ -63,6 +63,7 @@ public class PetSidekick : MonoBehaviour
     }
 
     private PetState m_petState;
+    private Coroutine m_shuffleCoroutine;
     #endregion
 
     /// <summary>
@@ -104,7 +105,7 @@ public class PetSidekick : MonoBehaviour
         GameplayEvents.GameStarted += GameplayEvents_GameStarted;
         GameplayEvents.GameOver += GameplayEvents_GameOver;
 
-        StartCoroutine(ShuffleIdleAnims());
+        m_shuffleCoroutine = StartCoroutine(ShuffleIdleAnims());
     }
 
     private void OnDestroy()
@@ -118,7 +119,7 @@ public class PetSidekick : MonoBehaviour
 
     IEnumerator Turn()
     {
-        StopCoroutine(ShuffleIdleAnims());
+        StopCoroutine(m_shuffleCoroutine);
 
         // NONE halts all movement in Update and also ends the ShuffleIdleAnims loop, which runs
         // only while the state is IDLE.
@@ -209,10 +210,14 @@ public class PetSidekick : MonoBehaviour
 
                     // Lerp clamps t to 0..1, so the speed eases towards -1 over 1 /
                     // DECELERATION_RATE seconds. For example, at velocity 20 after 0.5 s the speed
-                    // is 20 + (-1 - 20) * 0.5 = 9.5.
+                    // is 20 + (-1 - 20) * 0.5 = 9.5. Once it reaches 0 the pet has stopped.
                     float lerpedVal = Mathf.Lerp(m_velocity, -1f, m_slowingLerpTime);
                     transform.Translate(Vector3.forward * lerpedVal * Time.deltaTime);
 
+                    if (lerpedVal <= 0)
+                    {
+                        m_velocity = 0;
+                    }
                 }
                 else
                 {
@@ -291,7 +296,8 @@ public class PetSidekick : MonoBehaviour
         m_animator.SetBool(ANIM_BOOL_UPSET, false);
         m_animator.SetBool(ANIM_BOOL_RUN, false);
 
-        StartCoroutine(ShuffleIdleAnims());        
+        StopCoroutine(m_shuffleCoroutine);
+        m_shuffleCoroutine = StartCoroutine(ShuffleIdleAnims());        
     }
 
     private void GameplayEvents_GameOver()

@@ -9,7 +9,9 @@ public class FirstRunTests : SceneTest
     {
         Play("press StartScreen.OnPlayPressed");
         Until(() => Player.GetCharacterState() == PlayerCharacter.State.RUN_FTUE);
-        Assert.Contains("popup: FTUE [Tap at the line", Program.Describe());
+        string runTutorial = Program.Describe();
+        Assert.StartsWith("screen: GameScreen [Tutorial]\n", runTutorial);
+        Assert.Contains("popup: FTUE [Tap at the line", runTutorial);
         Play("tap");
         Assert.Equal(PlayerCharacter.State.RUN, Player.GetCharacterState());
 

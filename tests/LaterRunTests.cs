@@ -20,6 +20,7 @@ public class LaterRunTests : SceneTest
         Play("press StartScreen.OnPlayPressed");
         Until(() => Player.GetCharacterState() == PlayerCharacter.State.RUN);
         Assert.False(KWCore.UI.PopUpBase.IsTherePopupActive());
+        Assert.DoesNotContain("[Tutorial]", Program.Describe());
 
         TapAt(GameScene.LINE_Z);
         Assert.Equal("FeedbackPerfect", Feedback);

@@ -37,7 +37,10 @@ public class VipTests : SceneTest
         // It turned with the player, ran along, then slowed when the jetpack started
         Assert.True((Pet.transform.rotation * Vector3.forward).z > 0.99f);
         Assert.InRange(Pet.transform.position.z, 30f, Player.transform.position.z - 20f);
-        string shown = Play("wait 0.1");
+        // and stays where it stopped
+        float stopped = Pet.transform.position.z;
+        string shown = Play("wait 0.5");
+        Assert.Equal(stopped, Pet.transform.position.z);
         Assert.Contains("\nVipFuelGauge: 1.00", shown);
         Assert.DoesNotContain("\nFuelGauge", shown);
 

@@ -109,6 +109,8 @@ namespace KWRating.UI
             GameSettings gameSettings = KWCore.Umbrella.Instance.GameSettings.GetGameSettings();
 
             m_rating = number;
+            // Fills still pending from an earlier press would fill stars above this rating.
+            StopAllCoroutines();
             for (int i = 0; i < m_stars.Length; i++)
             {
                 if (i < m_rating)
